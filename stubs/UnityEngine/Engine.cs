@@ -127,12 +127,12 @@ namespace UnityEngine
 			foreach (var b in Behaviours())
 				Call(b, "Update", null);
 			foreach (var r in routines.ToArray())
-			{
 				if (!r.owner || Time.time >= r.at)
+				{
 					routines.Remove(r);
-				if (r.owner && Time.time >= r.at)
-					Resume(r.owner, r.routine);
-			}
+					if (r.owner)
+						Resume(r.owner, r.routine);
+				}
 			Time.frame++;
 			Input.pressed = null;
 			if (pending != null)
