@@ -152,7 +152,7 @@ namespace UnityEngine
 				routines.Add((owner, routine, Time.time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
 		}
 
-		internal static IEnumerable<Collider> Colliders() => objects.Where(o => o.activeSelf).Select(o => o.GetComponent<Collider>()).Where(c => c).ToArray();
+		internal static Collider[] Colliders() => objects.Where(o => o.activeSelf).Select(o => o.GetComponent<Collider>()).Where(c => c).ToArray();
 
 		static MonoBehaviour[] Behaviours() => objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray();
 
@@ -165,7 +165,7 @@ namespace UnityEngine
 
 		static void Contacts()
 		{
-			var colliders = Colliders().ToArray();
+			var colliders = Colliders();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < colliders.Length; i++)
 				for (int j = i + 1; j < colliders.Length; j++)
