@@ -203,7 +203,7 @@ public static class Play
 		Hud(player.blackScr.gameObject);
 		player.itemIconPrefabs = new[] { null, Icon("KeyIcon", Pickup("Key", 1, 0, 0)), Icon("GemIcon", Pickup("Gem", 2, 0, 0)) };
 		player.itemIcons = new GameObject[0];
-		player.ObjMask = 100;
+		player.ObjMask = 1 << 8;
 		player.nextLevelName = "Conversation";
 		Pickup("Key", 1, 2, 0);
 		Pickup("Gem", 2, 4, 0);
@@ -222,6 +222,7 @@ public static class Play
 	static GameObject Pickup(string name, int type, float x, float y)
 	{
 		var o = Box(Obj(name, x, y, type == 1 ? "Key" : "Gem"), 1, 1, true);
+		o.layer = 8;
 		o.AddComponent<TVItem>().itemType = type;
 		return o;
 	}

@@ -45,12 +45,12 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
 		{
 			hit = new RaycastHit();
 			float nearest = maxDistance;
 			float[] o = { origin.x, origin.y, origin.z }, d = { direction.x, direction.y, direction.z };
-			foreach (var c in Engine.Colliders())
+			foreach (var c in Engine.Colliders().Where(c => (layerMask >> c.gameObject.layer & 1) == 1))
 			{
 				Vector3 p = c.transform.position;
 				float[] centre = { p.x, p.y, p.z }, half = { c.size.x / 2, c.size.y / 2, c.size.z / 2 };
@@ -196,6 +196,7 @@ namespace UnityEngine
 				touching.Remove(pair);
 				if (met == null)
 					continue;
+				met[0].contacts = met[1].contacts = new ContactPoint[0];
 				Send(pair.Item1.gameObject, "OnCollisionExit", met[0]);
 				Send(pair.Item2.gameObject, "OnCollisionExit", met[1]);
 			}

@@ -24,7 +24,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			var source = (GameObject)original;
-			var copy = new GameObject(source.name + "(Clone)");
+			var copy = new GameObject(source.name + "(Clone)") { layer = source.layer };
 			foreach (var c in source.components.Where(c => !(c is Transform)))
 			{
 				var part = (Component)c.MemberwiseClone();
@@ -41,6 +41,7 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		public bool activeSelf { get; private set; } = true;
 		public Transform transform { get; }
+		public int layer;
 
 		public GameObject(string name)
 		{

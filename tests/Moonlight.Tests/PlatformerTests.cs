@@ -62,7 +62,7 @@ public class PlatformerTests
 	}
 
 	[Fact]
-	public void TheSpikesKillTheRunnerAndTheLevelReloads()
+	public void TheSpikesKillTheRunnerAndTheLevelReloadsEvenWithAllPiecesInOrder()
 	{
 		Game.Start("Platformer", "press x", "wait 6");
 		Assert.False(Runner.spr.enabled);
@@ -70,5 +70,7 @@ public class PlatformerTests
 		Assert.True(Game.Get<Renderer>("Black").material.color.a > 0);
 		Game.Do("wait 2");
 		Assert.Equal(2, Game.Loads("Platformer"));
+		Game.Do("press x", "wait 3", "press RightArrow", "wait 7", "press RightArrow", "wait 12.5");
+		Assert.Equal(3, Game.Loads("Platformer"));
 	}
 }

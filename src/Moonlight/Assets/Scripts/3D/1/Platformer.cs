@@ -40,6 +40,8 @@ public class Platformer : MonoBehaviour {
 	public string nextLevelName;
 	private float startedBlendAt;
 	bool over = false;
+	bool dead = false;
+	Collider ground;
 	// Use this for initialization
 	void Start () {
 		main = this;
@@ -116,6 +118,7 @@ public class Platformer : MonoBehaviour {
 	public void Damaged()
 	{
 		over = true;
+		dead = true;
 		startPart.Emit(50);
 	}
 
@@ -137,12 +140,13 @@ public class Platformer : MonoBehaviour {
 		{
 			enableGravity = false;
 			veloc.y = 0;
+			ground = col.collider;
 		}
 	}
 
 	void OnCollisionExit(Collision col)
 	{
-		if (Mathf.Approximately(col.contacts[0].normal.y, 1))
+		if (col.collider == ground)
 		{
 			enableGravity = true;
 		}
@@ -196,7 +200,7 @@ public class Platformer : MonoBehaviour {
 		
 		if (startedBlendAt + changeSceneIn < Time.time)
 		{
-			if (!CheckPieceAccuracy())
+			if (dead || !CheckPieceAccuracy())
 			{
 				Application.LoadLevel (Application.loadedLevel);
 			}

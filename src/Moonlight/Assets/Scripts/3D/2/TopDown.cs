@@ -153,7 +153,7 @@ public class TopDown : MonoBehaviour {
 				if (disPos.x != 0 || disPos.y != 0)
 				{
 					RaycastHit hit;
-					if (Physics.Raycast(transform.position + disPos - 50 * Vector3.forward, Vector3.forward, out hit, ObjMask))
+					if (Physics.Raycast(transform.position + disPos - 50 * Vector3.forward, Vector3.forward, out hit, Mathf.Infinity, ObjMask))
 					{
 						col = hit.collider;
 					}
