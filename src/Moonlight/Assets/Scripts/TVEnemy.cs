@@ -47,7 +47,7 @@ public class TVEnemy : MonoBehaviour {
 		if (followPlayer)
 		{
 
-			Vector2 lookDir = (Vector2)(TopDown.main.player.position - transform.position);
+			Vector2 lookDir = TopDown.main.player.position - transform.position;
 
 			if (following)
 			{
@@ -82,7 +82,7 @@ public class TVEnemy : MonoBehaviour {
 		anim.SetBool("Walking", true);
 		if (lastPoint != curPoint)
 		{
-			dir = (Vector2)(pathPoints[curPoint].position - transform.position);
+			dir = pathPoints[curPoint].position - transform.position;
 			dir = dir.normalized;
 			lastPoint = curPoint;
 			SetMoveDirection(dir);
@@ -92,7 +92,7 @@ public class TVEnemy : MonoBehaviour {
 
 		newPos += (Vector3) dir*speed * Time.deltaTime;
 
-		if (Vector2.Dot(dir, (Vector2) (pathPoints[curPoint].position - transform.position)) < 0)
+		if (Vector2.Dot(dir, pathPoints[curPoint].position - transform.position) < 0)
 		{
 			newPos = pathPoints[curPoint].position;
 			curPoint++;
@@ -159,7 +159,7 @@ public class TVEnemy : MonoBehaviour {
 			{
 				EmitPart();
 			}
-			TopDown.main.Damaged((Vector2)transform.position);
+			TopDown.main.Damaged(transform.position);
 			StartCoroutine(FreezeMove());
 		}
 	}

@@ -165,7 +165,7 @@ public class TopDown : MonoBehaviour {
 			}
 
 
-			GameObject item = (GameObject)Instantiate (discardedItem, transform.position + disPos, Quaternion.identity);
+			Instantiate (discardedItem, transform.position + disPos, Quaternion.identity);
 		}
 		
 	}
